@@ -32,6 +32,7 @@ while (!Application.hasQuit)
     Thread.Sleep(50);
 }
 Console.CursorVisible = true;
+Console.WriteLine();
 
 static char Cell(int x, int y)
 {
