@@ -25,7 +25,12 @@ public class JobTests
     static SnakeController Play(int frames)
     {
         Press<StartGame>();
-        for (var i = 0; i < frames; i++)
+        return Frames(frames);
+    }
+
+    static SnakeController Frames(int count)
+    {
+        for (var i = 0; i < count; i++)
         {
             Engine.Frame(0.2f);
         }
@@ -67,9 +72,9 @@ public class JobTests
         var snake = Play(1);
         var p = snake.transform.position;
         Input.keys.Add(KeyCode.UpArrow);
-        Play(1);
+        Frames(1);
         Input.keys = new() { KeyCode.DownArrow };
-        Play(1);
+        Frames(1);
         Assert.Equal(p + Vector2.up + Vector2.up, snake.transform.position);
         Assert.Equal(new[] { snake.Udet }, new[] { snake.Rdet, snake.Ldet, snake.Udet, snake.Ddet, snake.ActDet }.Where(d => d.activeSelf).Distinct());
     }
@@ -81,10 +86,10 @@ public class JobTests
         Foods().ToList().ForEach(Object.Destroy);
         var head = snake.transform.position;
         var food = (GameObject)Object.Instantiate(snake.generator.foodPrefab, head + new Vector2(2, 0), Quaternion.identity);
-        Play(1);
+        Frames(1);
         Assert.False(food.activeInHierarchy);
         Assert.Single(Foods());
-        Play(2);
+        Frames(2);
         Assert.Equal((1, " 1"), (snake.Score, snake.sc.text));
         Assert.Equal(head + new Vector2(2, 0), Assert.Single(snake.tail).position);
     }
@@ -96,8 +101,8 @@ public class JobTests
         var snake = Play(1);
         Foods().ToList().ForEach(Object.Destroy);
         snake.Score = 3;
-        var p = Play(20).transform.position;
-        Play(2);
+        var p = Frames(20).transform.position;
+        Frames(2);
         Assert.True(snake.lose.activeSelf);
         Assert.Equal(p, snake.transform.position);
         Assert.Equal(3, PlayerPrefs.GetInt("BestScore"));
@@ -122,7 +127,7 @@ public class JobTests
     public void RestartLoadsAFreshSceneAndTimeRunsAgain()
     {
         Play(1).ate = true;
-        Play(20);
+        Frames(20);
         Press<Restart>();
         Assert.True(Find<StartGame>().menu.activeSelf);
         var x = Find<SnakeController>().transform.position.x;
@@ -150,7 +155,7 @@ public class JobTests
         var snake = Play(1);
         var food = Assert.Single(Foods());
         Object.Instantiate(snake.tailPrefab, food.transform.position, Quaternion.identity);
-        Play(1);
+        Frames(1);
         Assert.False(food.activeInHierarchy);
         Assert.NotEqual(food.transform.position, Assert.Single(Foods()).transform.position);
     }
