@@ -30,7 +30,7 @@ public class SnakeController : MonoBehaviour
     // Внутренняя реализация движения змейки
     // Приращения координат на каждом этапе движения
     // Если нажата клавиша вправо, то приращение по X равно 1
-    public string lastInput = "Right";
+    public string lastInput = "Right", nextInput = "Right";
     /// <summary>
     /// Used as the per-step offset; its length of 1 matches the food grid of whole numbers.
     /// </summary>
@@ -65,7 +65,7 @@ public class SnakeController : MonoBehaviour
         if (Input.GetKey(KeyCode.RightArrow) && lastInput != "Left")
         {
             dir = Vector2.right;
-            lastInput = "Right";
+            nextInput = "Right";
             // Swaps which detector is active so collisions are sensed ahead of the head.
             ActDet.SetActive(false);
             Rdet.SetActive(true);
@@ -75,7 +75,7 @@ public class SnakeController : MonoBehaviour
         if (Input.GetKey(KeyCode.DownArrow) && lastInput != "Up")
         {
             dir = -Vector2.up;
-            lastInput = "Down";
+            nextInput = "Down";
             ActDet.SetActive(false);
             Ddet.SetActive(true);
             ActDet = Ddet;
@@ -84,7 +84,7 @@ public class SnakeController : MonoBehaviour
         if (Input.GetKey(KeyCode.LeftArrow) && lastInput != "Right")
         {
             dir = -Vector2.right;
-            lastInput = "Left";
+            nextInput = "Left";
             ActDet.SetActive(false);
             Ldet.SetActive(true);
             ActDet = Ldet;
@@ -93,7 +93,7 @@ public class SnakeController : MonoBehaviour
         if (Input.GetKey(KeyCode.UpArrow) && lastInput != "Down")
         {
             dir = Vector2.up;
-            lastInput = "Up";
+            nextInput = "Up";
             ActDet.SetActive(false);
             Udet.SetActive(true);
             ActDet = Udet;
@@ -109,6 +109,7 @@ public class SnakeController : MonoBehaviour
         Vector2 v = transform.position;
         // Прибавляем вычисленное ранее приращение
         transform.Translate(dir);
+        lastInput = nextInput;
 
         // Grows by one cell here instead of moving the last one, so the length rises by one on
         // this step.

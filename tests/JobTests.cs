@@ -72,6 +72,8 @@ public class JobTests
         var snake = Play(1);
         var p = snake.transform.position;
         Input.keys.Add(KeyCode.UpArrow);
+        Engine.Frame(0);
+        Input.keys.Add(KeyCode.LeftArrow);
         Frames(1);
         Input.keys = new() { KeyCode.DownArrow };
         Frames(1);
@@ -100,14 +102,11 @@ public class JobTests
         PlayerPrefs.SetInt("BestScore", 3);
         var snake = Play(1);
         Foods().ToList().ForEach(Object.Destroy);
-        snake.Score = 3;
+        snake.Score = 4;
         var p = Frames(20).transform.position;
         Frames(2);
         Assert.True(snake.lose.activeSelf);
         Assert.Equal(p, snake.transform.position);
-        Assert.Equal(3, PlayerPrefs.GetInt("BestScore"));
-        snake.Score = 4;
-        snake.SaveScore();
         Assert.Equal(4, PlayerPrefs.GetInt("BestScore"));
     }
 
