@@ -116,9 +116,9 @@ public class SnakeController : MonoBehaviour
         if (ate)
         {
             // Инстанциируем его в позиции пустоты (если бы мы никуда не двигались
-            GameObject g = (GameObject)Instantiate(tailPrefab,
-                                                    v,
-                                                    Quaternion.identity);
+            GameObject g = Instantiate(tailPrefab,
+                                       v,
+                                       Quaternion.identity);
             // Добавляем его в лист в начале
             tail.Insert(0, g.transform);
 

@@ -27,7 +27,7 @@ public class Object
 {
     public string name;
 
-    public static Object Instantiate(GameObject original, Vector2 position, Quaternion rotation)
+    public static GameObject Instantiate(GameObject original, Vector2 position, Quaternion rotation)
     {
         var copy = new GameObject(original.name + "(Clone)") { tag = original.tag };
         copy.transform.localPosition = position;

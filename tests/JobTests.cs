@@ -87,7 +87,7 @@ public class JobTests
         var snake = Play(1);
         Foods().ToList().ForEach(Object.Destroy);
         var head = snake.transform.position;
-        var food = (GameObject)Object.Instantiate(snake.generator.foodPrefab, head + new Vector2(2, 0), Quaternion.identity);
+        var food = Object.Instantiate(snake.generator.foodPrefab, head + new Vector2(2, 0), Quaternion.identity);
         Frames(1);
         Assert.False(food.activeInHierarchy);
         Assert.Single(Foods());
