@@ -97,7 +97,7 @@ public class JobTests
     }
 
     [Fact]
-    public void HittingAWallLosesStopsTimeAndSavesOnlyAHigherScore()
+    public void HittingAWallLosesStopsTimeAndSavesAHigherScore()
     {
         PlayerPrefs.SetInt("BestScore", 3);
         var snake = Play(1);
